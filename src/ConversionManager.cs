@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Diagnostics;
 using system = System;
-using AutoMate.BPAServer.DataManager.Windows;
 using AutoMate.Utilities.Database;
 using AutoMate.Utilities;
 using System.IO.Compression;

@@ -5,7 +5,6 @@ using Oracle.ManagedDataAccess.Client;
 using AutoMate.BPAServer.DataManager;
 
 using AutoMate.Constructs.v10;
-using AutoMate.Constructs.v10.Automation;
 using AutoMate.BPAServer.DataManager.v10;
 
 namespace AutoMate.BPAServer.Migration.v10

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 
 using AutoMate.Constructs.v10;
-using AutoMate.Constructs.v10.Automation;
 using AutoMate.BPAServer.DataManager.v10;
 using MySql.Data.MySqlClient;
 using Oracle.ManagedDataAccess.Client;
 using AutoMate.BPAServer.DataManager;
-using AutoMate.Constructs.v10.Enterprise;
 
 namespace AutoMate.BPAServer.Migration.v10
 {

@@ -5,9 +5,6 @@ using MySql.Data.MySqlClient;
 using Oracle.ManagedDataAccess.Client;
 
 using AutoMate.Constructs.v10;
-using AutoMate.Constructs.v10.Automation;
-using AutoMate.Constructs.v10.Debug;
-using AutoMate.Constructs.v10.Enterprise;
 using AutoMate.BPAServer.DataManager.v10;
 using AutoMate.BPAServer.DataManager;
 

@@ -2,10 +2,7 @@ using System;
 using System.Linq;
 using AutoMate.Utilities;
 
-using DataLayer.DataManager.v8;
-using DataLayer.DataManager.v7;
 
-using BPAServer.BPADataManager;
 
 using AutoMate.Constructs.v7;
 using AutoMate.Constructs.v8;
