@@ -1,0 +1,30 @@
+namespace AutoMate.Constructs.v10
+{
+    /// <summary>
+    /// A control a window trigger looks for; the Check flags say which fields must match.
+    /// </summary>
+    public class WindowControl
+    {
+        public string Name { get; set; }
+
+        public string Class { get; set; }
+
+        public string Value { get; set; }
+
+        public string Type { get; set; }
+
+        public int Xpos { get; set; }
+
+        public int Ypos { get; set; }
+
+        public bool CheckName { get; set; }
+
+        public bool CheckClass { get; set; }
+
+        public bool CheckValue { get; set; }
+
+        public bool CheckType { get; set; }
+
+        public bool CheckPosition { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+namespace AutoMate.Constructs.v9
+{
+    /// <summary>
+    /// A version 9 named value (Name, Value) used as a constant or as a SQL connection.
+    /// </summary>
+    public class ConstantConstruct : ObjectConstruct
+    {
+        public ConstantConstruct()
+        {
+            Type = v10.ConstructType.Constant;
+        }
+
+        public string Comment { get; set; }
+
+        public v10.ConstantUsageType ConstantUsage { get; set; }
+
+        public bool Enabled { get; set; }
+
+        public bool Encrypted { get; set; }
+
+        public string Value { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace AutoMate.Constructs.v9
+{
+    /// <summary>
+    /// A version 9 workflow node that starts the workflow when its condition fires.
+    /// </summary>
+    public class WorkFlowTriggerConstruct : WorkFlowItemConstruct
+    {
+        public v10.TriggerType TriggerType { get; set; }
+    }
+}
