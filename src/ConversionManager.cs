@@ -1005,9 +1005,7 @@ namespace AutoMate.BPAServer.Migration.v10
             }
 
             // Common automation fields, including the ID, are copied only after the subtype
-            // converter returns. As a result, any schedule-trigger exclusion that took its
-            // ConstructID from TempTrigger1000.ID during that call received the value the new
-            // object had at that point, not this copied ID.
+            // converter returns.
             CopyAutomationConstruct900ToAutomationConstruct1000(Trigger900, TempTrigger1000);
 
             TempTrigger1000.AssociatedTaskID = Trigger900.AssociatedTaskID;
@@ -1250,12 +1248,12 @@ namespace AutoMate.BPAServer.Migration.v10
 
                 if (schedule.GetType() == typeof(Constructs.v9.ExcludeSchedule))
                 {
-                    // See the note below. This ID is read before ConvertTrigger900ToTrigger1000
-                    // copies the real trigger ID onto TempTrigger1000.
+                    // The owner's ID is read from the v9 trigger: ConvertTrigger900ToTrigger1000
+                    // copies it onto TempTrigger1000 only after this call returns.
                     newSchedule = ConvertExcludeSchedule900ToExclusionPeriod1000((Constructs.v9.ExcludeSchedule)schedule);
 
                     //ExcludeSchedules never had a property that to which construct they belong, this gets around that limitation
-                    newSchedule.ConstructID = TempTrigger1000.ID;
+                    newSchedule.ConstructID = ScheduleTrigger900.ID;
                 }
                 else if (schedule.GetType() == typeof(Constructs.v9.ExclusionPeriod))
                 {
