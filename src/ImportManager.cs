@@ -1359,7 +1359,7 @@ namespace AutoMate.BPAServer.Migration.v10
                                 if (ConflictingTaskProperties != null)
                                     m_DataManager.DeleteRecord(ConflictingTaskProperties.ID, ConflictingTaskProperties.Type, UserID);
 
-                                ConstructCollection ConflictingWIPCollection = m_DataManager.GetConstructsByParentID(ConstructType.WORK_FLOW_PROPERTIES, theImportConflict.ExistingObjectInfo.ID);
+                                ConstructCollection ConflictingWIPCollection = m_DataManager.GetConstructsByParentID(ConstructType.WORKFLOW_ITEM_PROPERTIES, theImportConflict.ExistingObjectInfo.ID);
                                 if (ConflictingWIPCollection != null && ConflictingWIPCollection.Count > 0)
                                 {
                                     WorkflowItemPropertiesConstruct ConflictingWIPObjInfo = (WorkflowItemPropertiesConstruct)ConflictingWIPCollection[0];
@@ -1368,7 +1368,7 @@ namespace AutoMate.BPAServer.Migration.v10
                                 }
 
                                 //Also delete the workflow item properties of each item and trigger of the conflicting workflow
-                                ConstructCollection ExtraWIPCollection = m_DataManager.GetAllConstructs(ConstructType.WORK_FLOW_PROPERTIES);
+                                ConstructCollection ExtraWIPCollection = m_DataManager.GetAllConstructs(ConstructType.WORKFLOW_ITEM_PROPERTIES);
                                 if (ExtraWIPCollection != null && ExtraWIPCollection.Count > 0)
                                 {
                                     ArrayList theWIPToDelete = new ArrayList();

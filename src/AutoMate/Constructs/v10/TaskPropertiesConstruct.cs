@@ -12,6 +12,10 @@ namespace AutoMate.Constructs.v10
         {
             Type = ConstructType.TaskProperties;
             Constants = new List<ConstantConstruct>();
+            // Export encrypts both credentials and so reads them; a task with no logon of its
+            // own has empty ones, not null.
+            LogonUsername = string.Empty;
+            LogonPassword = string.Empty;
         }
 
         public string CreatedBy { get; set; }
