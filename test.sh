@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Builds the library, the stand-ins and the tests, starts MariaDB if it isn't running, and runs the
+# Builds the library, the stand-ins, the tests and the example, starts MariaDB if it isn't running, and runs the
 # tests under Mono. Ends with the line "N passed, N failed".
 set -u
 cd "$(dirname "$0")"
@@ -10,6 +10,7 @@ if ! mysqladmin ping --silent >/dev/null 2>&1; then
 fi
 
 dotnet build tests/Tests.csproj -nologo -v q || exit 1
+dotnet build examples/MigrationExample -nologo -v q || exit 1
 
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 out=$(mktemp)
