@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using AutoMate.Constructs.v10;
 
@@ -10,104 +9,26 @@ namespace AutoMate.BPAServer.DataManager.v10
     /// closes the store. A task's AML is kept in the task record. Calls may come from several
     /// threads.
     /// </summary>
-    public class BPAServerDataManager
+    public class BPAServerDataManager : StoreDataManager<ConstructCollection>
     {
-        private const string ConstructsNamespace = "AutoMate.Constructs.v10";
-
-        private DataStore m_Store;
-
         /// <summary>
         /// The server type says who the data manager works for; the store is always opened
         /// directly.
         /// </summary>
-        public BPAServerDataManager(ServerType theServerType)
+        public BPAServerDataManager(ServerType theServerType) : base("AutoMate.Constructs.v10")
         {
         }
-
-        #region Loading
-
-        public void LoadMySQLDataAdapter(string ConnectionString)
-        {
-            Load(StoreProvider.MySql, ConnectionString);
-        }
-
-        public void LoadSQLDataAdapter(string ConnectionString)
-        {
-            Load(StoreProvider.SqlServer, ConnectionString);
-        }
-
-        public void LoadODPDataAdapter(string ConnectionString)
-        {
-            Load(StoreProvider.Oracle, ConnectionString);
-        }
-
-        public void LoadOleDbDataAdapter(string ConnectionString)
-        {
-            Load(StoreProvider.OleDb, ConnectionString);
-        }
-
-        private void Load(StoreProvider Provider, string ConnectionString)
-        {
-            if (m_Store != null)
-                m_Store.Close();
-            m_Store = null;
-            m_Store = new DataStore(Provider, ConnectionString, ConstructsNamespace);
-        }
-
-        private DataStore Store
-        {
-            get
-            {
-                if (m_Store == null)
-                    throw new InvalidOperationException("No datastore has been loaded.");
-                return m_Store;
-            }
-        }
-
-        /// <summary>
-        /// Commits what was written and closes the store.
-        /// </summary>
-        public void Flush()
-        {
-            Store.Flush();
-        }
-
-        #endregion
 
         #region Reading
-
-        public ConstructCollection GetAllConstructs(ConstructType theConstructType)
-        {
-            return ToCollection(Store.ReadAll(theConstructType));
-        }
 
         public ConstructCollection GetAllWorkflows()
         {
             return GetAllConstructs(ConstructType.Workflow);
         }
 
-        /// <summary>
-        /// The records of the given kind that WhereClause (over the columns ID, ParentID, Name and,
-        /// for permissions and exclusions, ConstructID) selects; an empty clause selects all.
-        /// </summary>
-        public ConstructCollection GetConstructsWithWhereClause(ConstructType theConstructType, string WhereClause)
-        {
-            return ToCollection(Store.ReadWhere(theConstructType, WhereClause));
-        }
-
         public ConstructCollection GetConstructsByParentID(ConstructType theConstructType, string ParentID)
         {
             return ToCollection(Store.ReadByParentID(theConstructType, ParentID));
-        }
-
-        public ConstructCollection GetAllItemPermissions()
-        {
-            return GetAllConstructs(ConstructType.ItemPermissions);
-        }
-
-        public ConstructCollection GetAllSystemPermissions()
-        {
-            return GetAllConstructs(ConstructType.SystemPermissions);
         }
 
         public ConstructCollection GetAllApiPermissions()
@@ -207,12 +128,5 @@ namespace AutoMate.BPAServer.DataManager.v10
         }
 
         #endregion
-
-        private static ConstructCollection ToCollection(List<object> Records)
-        {
-            ConstructCollection Collection = new ConstructCollection();
-            Collection.AddRange(Records);
-            return Collection;
-        }
     }
 }
