@@ -274,6 +274,10 @@ public class ExportImportTests
         AutoMate.Constructs.v9.TaskConstruct Task9 = new AutoMate.Constructs.v9.TaskConstruct { Name = "Old task", ParentID = TasksConstruct.Guid, AML = "<AMMESSAGEBOX />" };
         AutoMate.BPAServer.Migration.v9.PackageConstruct900 Package9 = new AutoMate.BPAServer.Migration.v9.PackageConstruct900();
         Package9.Tasks.Add(Task9);
+        // A workflow whose item runs the task on no particular agent.
+        AutoMate.Constructs.v9.WorkFlowConstruct Workflow9 = new AutoMate.Constructs.v9.WorkFlowConstruct { Name = "Old workflow", ParentID = TasksConstruct.Guid };
+        Workflow9.Items.Add(new AutoMate.Constructs.v9.WorkFlowItemConstruct { WorkflowID = Workflow9.ID, ConstructID = Task9.ID, ConstructType = ConstructType.TASK });
+        Package9.WorkFlows.Add(Workflow9);
         string Xml = Serialize(Package9);
 
         PackageConstruct1000 Package = new ImportManager().ConvertXmlToPackage(Xml);
@@ -285,6 +289,8 @@ public class ExportImportTests
         TaskConstruct Task = (TaskConstruct)Data.GetRecord(Task9.ID, ConstructType.TASK);
         Assert.Equal("{TARGET}", Task.ParentID);
         Assert.Equal("<AMMESSAGEBOX />", Task.AML);
+        WorkFlowConstruct Workflow = (WorkFlowConstruct)Data.GetRecord(Workflow9.ID, ConstructType.WORKFLOW);
+        Assert.Equal(Task9.ID, Workflow.Items.Single().ConstructID);
         Data.Flush();
 
         ImportPackagesResponse Response = Import(Target, "<PackageConstruct1000><Folders>", new List<ImportConflict>());

@@ -87,7 +87,7 @@ public class MigrationTests
             new v9.ProcessConstruct { Name = "Process9", ParentID = Folder.ID },
             new v9.UserGroupConstruct { Name = "Group9" },
             new v9.AgentGroupConstruct { Name = "Agents9" },
-            new v9.AgentPropertiesConstruct { Name = "AgentProperties9", ParentID = Agent.ID, TaskCacheFilePath = "", SMTPPassword = "" },
+            new v9.AgentPropertiesConstruct { Name = "AgentProperties9", ParentID = Agent.ID },
             new v9.TaskPropertiesConstruct { Name = "TaskProperties9", ParentID = Task.ID },
             new v9.WorkflowPropertiesConstruct { Name = "WorkflowProperties9", ParentID = Workflow.ID },
             new v9.ItemPermissionsConstruct { Name = "Item9", ConstructID = Task.ID, GroupID = User.ID, ReadPermission = true },
@@ -95,7 +95,7 @@ public class MigrationTests
             new v9.ExclusionPeriod { ConstructID = Task.ID },
             new v9.GeneralEventConstruct { Name = "General9", EventText = "started" },
             new v9.ExecutionEventConstruct { Name = "Execution9", ConstructID = Task.ID },
-            new v9.ServerPropertiesConstruct { ID = ServerID, Name = "Server9", SMTPPassword = "" },
+            new v9.ServerPropertiesConstruct { ID = ServerID, Name = "Server9" },
         };
     }
 

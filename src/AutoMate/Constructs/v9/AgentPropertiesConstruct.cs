@@ -13,6 +13,10 @@ namespace AutoMate.Constructs.v9
         {
             Type = v10.ConstructType.AgentProperties;
             Constants = new List<ConstantConstruct>();
+            // The 9 to 10 conversion reads TaskCacheFilePath and SMTPPassword without a null
+            // check, so a new record starts with empty text.
+            TaskCacheFilePath = string.Empty;
+            SMTPPassword = string.Empty;
             SqlConnectionConstants = new List<ConstantConstruct>();
         }
 

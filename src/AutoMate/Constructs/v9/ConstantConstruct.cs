@@ -8,6 +8,9 @@ namespace AutoMate.Constructs.v9
         public ConstantConstruct()
         {
             Type = v10.ConstructType.Constant;
+            // The 9 to 10 conversion reads Value without a null
+            // check, so a new record starts with empty text.
+            Value = string.Empty;
         }
 
         public string Comment { get; set; }

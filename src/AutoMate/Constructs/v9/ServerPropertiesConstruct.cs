@@ -14,6 +14,9 @@ namespace AutoMate.Constructs.v9
             BlockedIPList = new BlockedIPList();
             Constants = new List<ConstantConstruct>();
             SqlConnectionConstants = new List<ConstantConstruct>();
+            // The 9 to 10 conversion reads SMTPPassword without a null
+            // check, so a new record starts with empty text.
+            SMTPPassword = string.Empty;
         }
 
         public int BlockListType { get; set; }

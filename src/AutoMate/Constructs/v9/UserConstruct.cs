@@ -8,6 +8,9 @@ namespace AutoMate.Constructs.v9
         public UserConstruct()
         {
             Type = v10.ConstructType.User;
+            // The 9 to 10 conversion reads CipherPassword without a null
+            // check, so a new record starts with empty text.
+            CipherPassword = string.Empty;
         }
 
         public string Username { get; set; }

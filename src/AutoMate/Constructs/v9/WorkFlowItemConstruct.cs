@@ -14,6 +14,10 @@ namespace AutoMate.Constructs.v9
         public WorkFlowItemConstruct()
         {
             Type = v10.ConstructType.WorkflowItem;
+            // Import looks up every node's agent and construct; nodes that run neither (waits,
+            // conditions) have empty ones, not null.
+            AgentID = string.Empty;
+            ConstructID = string.Empty;
         }
 
         public string WorkflowID { get; set; }
