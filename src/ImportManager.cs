@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using AutoMate.Constructs.v10;
 using AutoMate.BPAServer.DataManager.v10;
 
@@ -158,6 +159,9 @@ namespace AutoMate.BPAServer.Migration.v10
                             multitype = true;
                         foreach (FolderConstruct Folder in Package.Folders)
                         {
+                            //A package folder imported under a new ID takes its contents along
+                            if (Folder.ParentID != null && OldIDToNewID.ContainsKey(Folder.ParentID))
+                                Folder.ParentID = OldIDToNewID[Folder.ParentID];
                             List<ItemPermissionsConstruct> TempPermissions = null;
                             if (Permissions.ContainsKey(Folder.ID))
                                 TempPermissions = Permissions[Folder.ID];
@@ -223,6 +227,9 @@ namespace AutoMate.BPAServer.Migration.v10
 
                         foreach (TaskConstruct TempTask in Package.Tasks)
                         {
+                            //A package folder imported under a new ID takes its contents along
+                            if (TempTask.ParentID != null && OldIDToNewID.ContainsKey(TempTask.ParentID))
+                                TempTask.ParentID = OldIDToNewID[TempTask.ParentID];
                             String ParentID = TaskSecurityParent;
                             if (ShouldUseConstructsParentID(TempTask, Package))
                                 ParentID = TempTask.ParentID;
@@ -284,6 +291,9 @@ namespace AutoMate.BPAServer.Migration.v10
                     {
                         foreach (TriggerConstruct Trigger in Package.Triggers)
                         {
+                            //A package folder imported under a new ID takes its contents along
+                            if (Trigger.ParentID != null && OldIDToNewID.ContainsKey(Trigger.ParentID))
+                                Trigger.ParentID = OldIDToNewID[Trigger.ParentID];
                             String ParentID = TriggerSecurityPArent;
                             if (ShouldUseConstructsParentID(Trigger, Package))
                                 ParentID = Trigger.ParentID;
@@ -341,6 +351,9 @@ namespace AutoMate.BPAServer.Migration.v10
                     {
                         foreach (ProcessConstruct Process in Package.Processes)
                         {
+                            //A package folder imported under a new ID takes its contents along
+                            if (Process.ParentID != null && OldIDToNewID.ContainsKey(Process.ParentID))
+                                Process.ParentID = OldIDToNewID[Process.ParentID];
                             String ParentID = ProcessSecurityParent;
                             if (ShouldUseConstructsParentID(Process, Package))
                                 ParentID = Process.ParentID;
@@ -425,6 +438,9 @@ namespace AutoMate.BPAServer.Migration.v10
 
                         foreach (WorkFlowConstruct WorkFlow in Package.WorkFlows)
                         {
+                            //A package folder imported under a new ID takes its contents along
+                            if (WorkFlow.ParentID != null && OldIDToNewID.ContainsKey(WorkFlow.ParentID))
+                                WorkFlow.ParentID = OldIDToNewID[WorkFlow.ParentID];
                             String ParentID = WorkflowSecurityParent;
                             if (ShouldUseConstructsParentID(WorkFlow, Package)) 
                                 ParentID = WorkFlow.ParentID; 
@@ -871,12 +887,21 @@ namespace AutoMate.BPAServer.Migration.v10
                             break;
                         case ConflictResolutionType.ASSIGNNEWID:
                             ImportingFolder.Name = theImportConflict.NewName;
+                            //Store the link so the folder's contents follow it to its new ID
+                            String TempID = ImportingFolder.ID;
+                            ImportingFolder.NewID();
+                            OldIDToNewID.Add(TempID, ImportingFolder.ID);
                             break;
                         case ConflictResolutionType.QUIETSKIP:
                             return true;
                         case ConflictResolutionType.STATESKIP:
                             return true;
                     }
+                }
+
+                //Only OVERWRITE and UPDATE keep the stored folder; a renamed folder or one with a new ID is a new record
+                if (theImportConflict != null && (theImportConflict.ResolutionType == ConflictResolutionType.OVERWRITE || theImportConflict.ResolutionType == ConflictResolutionType.UPDATE))
+                {
                     m_DataManager.UpdateRecord(ImportingFolder, UserID);
                 }
                 else
@@ -1116,7 +1141,8 @@ namespace AutoMate.BPAServer.Migration.v10
                                 }
                                 if (ImportingTrigger.ExclusionSchedules != null)
                                 {
-                                    foreach (ExclusionPeriod TempExcludeSchedule in ImportingTrigger.ExclusionSchedules)
+                                    //A legacy ExcludeSchedule has no ID; it becomes a new ExclusionPeriod below
+                                    foreach (ExclusionPeriod TempExcludeSchedule in ImportingTrigger.ExclusionSchedules.OfType<ExclusionPeriod>())
                                         TempExcludeSchedule.NewID();
                                 }
                                 break;
@@ -1165,6 +1191,8 @@ namespace AutoMate.BPAServer.Migration.v10
                             theExcludePeriod = (ExclusionPeriod)theExcludeSchedule;
                         }
 
+                        theExcludePeriod.ConstructID = ImportingTrigger.ID;
+                        theExcludePeriod.SourceType = ImportingTrigger.Type;
                         m_DataManager.CreateRecord(theExcludePeriod);
                     }
                 }

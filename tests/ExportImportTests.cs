@@ -206,6 +206,10 @@ public class ExportImportTests
     {
         Fixture Source = new Fixture("importsource");
         Helper Exporter = new Helper { Data = Open(Source.Connection) };
+        // A condition in F with an exclusion period of its own.
+        ScheduleTriggerConstruct Trigger = new ScheduleTriggerConstruct { Name = "Nightly", ParentID = Source.F.ID };
+        Exporter.Data.CreateRecord(Trigger);
+        Exporter.Data.CreateRecord(new ExclusionPeriod { ConstructID = Trigger.ID, SourceType = ConstructType.TRIGGER });
         PackageConstruct1000 Package = new PackageConstruct1000();
         string Name = string.Empty, Type = string.Empty;
         Export(Exporter, new List<string> { Source.F.ID }, Package, ref Name, ref Type, new List<string>());
@@ -216,7 +220,7 @@ public class ExportImportTests
         // First pass: nothing in the store, so no conflicts; the second pass imports.
         ImportPackagesResponse Response = Import(Target, Xml, new List<ImportConflict>());
         Assert.True(Response.ResponseResult);
-        Assert.Equal(4, Response.ImportConflicts.Count);
+        Assert.Equal(5, Response.ImportConflicts.Count);
         Assert.All(Response.ImportConflicts, Conflict => Assert.Equal(ImportConflictType.NO_CONFLICT, Conflict.ConflictType));
         Assert.True(Import(Target, Xml, Response.ImportConflicts).ResponseResult);
 
@@ -234,19 +238,25 @@ public class ExportImportTests
         Assert.All(Conflicts, Conflict => Assert.Equal(ImportConflictType.NAME_AND_ID_CONFLICT, Conflict.ConflictType));
         Assert.Equal("Copy files (2)", Conflicts.Single(Conflict => Conflict.ImportedObjectInfo.ID == Source.T.ID).NewName);
 
-        // RENAME renames the folder in place; ASSIGNNEWID copies tasks and workflow under new IDs
-        // and names, and the copied workflow runs the copied task.
+        // ASSIGNNEWID copies the folder, its tasks, condition and workflow under new IDs and
+        // names: the original folder stays, the copies go into the copied folder, the copied
+        // condition owns its copied exclusion and the copied workflow runs the copied task.
         foreach (ImportConflict Conflict in Conflicts)
-            Conflict.ResolutionType = Conflict.ImportedObjectInfo.Type == ConstructType.FOLDER ? ConflictResolutionType.RENAME : ConflictResolutionType.ASSIGNNEWID;
+            Conflict.ResolutionType = ConflictResolutionType.ASSIGNNEWID;
         Response = Import(Target, Xml, Conflicts);
         Assert.True(Response.ResponseResult, Response.ResponseErrorText);
         Data = Open(Target);
-        Assert.Equal("Nightly: jobs/1 (2)", Data.GetRecord(Source.F.ID).Name);
-        TaskConstruct Copy = Data.GetConstructsByParentID(ConstructType.TASK, Source.F.ID).Cast<TaskConstruct>().Single(Each => Each.Name == "Copy files (2)");
+        Assert.Equal("Nightly: jobs/1", Data.GetRecord(Source.F.ID).Name);
+        FolderConstruct CopiedFolder = Data.GetAllConstructs(ConstructType.FOLDER).Cast<FolderConstruct>().Single(Each => Each.Name == "Nightly: jobs/1 (2)");
+        Assert.Equal(TasksConstruct.Guid, CopiedFolder.ParentID);
+        TriggerConstruct CopiedTrigger = Data.GetConstructsByParentID(ConstructType.TRIGGER, CopiedFolder.ID).Cast<TriggerConstruct>().Single();
+        Assert.Equal(ConstructType.TRIGGER, Data.GetAllItemExclusionsForItem(CopiedTrigger.ID, ConstructType.TRIGGER).Single().SourceType);
+        Assert.Single(Data.GetAllItemExclusionsForItem(Trigger.ID, ConstructType.TRIGGER));
+        TaskConstruct Copy = Data.GetConstructsByParentID(ConstructType.TASK, CopiedFolder.ID).Cast<TaskConstruct>().Single(Each => Each.Name == "Copy files (2)");
         Assert.NotEqual(Source.T.ID, Copy.ID);
         Assert.Equal("<AMVARIABLE NAME=\"x\" />", Copy.AML);
         Assert.Single(Data.GetConstructsByParentID(ConstructType.TASK_PROPERTIES, Copy.ID));
-        WorkFlowConstruct Workflow = Data.GetConstructsByParentID(ConstructType.WORKFLOW, Source.F.ID).Cast<WorkFlowConstruct>().Single(Each => Each.Name == "Daily (2)");
+        WorkFlowConstruct Workflow = Data.GetConstructsByParentID(ConstructType.WORKFLOW, CopiedFolder.ID).Cast<WorkFlowConstruct>().Single(Each => Each.Name == "Daily (2)");
         Assert.NotEqual(Source.W.ID, Workflow.ID);
         Assert.Equal(Copy.ID, Workflow.Items[0].ConstructID);
         Assert.Single(Data.GetConstructsByParentID(ConstructType.WORKFLOW_ITEM_PROPERTIES, Workflow.Items[0].ID));
