@@ -362,8 +362,9 @@ namespace AutoMate.BPAServer.Migration.v10
         }
 
         /// <summary>
-        /// Converts a user and, where possible, recovers the readable password from its legacy
-        /// cipher form.
+        /// Converts a user and recovers the readable password from its legacy cipher form. When
+        /// the machine's FIPS policy stops the decryption, the error is logged and rethrown, so
+        /// the conversion does not go on without the password.
         /// </summary>
         public static Constructs.v10.UserConstruct ConvertUser900ToUser1000(Constructs.v9.UserConstruct User900)
         {
@@ -400,6 +401,7 @@ namespace AutoMate.BPAServer.Migration.v10
                     // The "Guarded" write is used so that logging itself does not add a second
                     // failure.
                     Utilities.v10.StringManager.GuardedWriteToEventLog("BPA Data Migration", errorMessage.ToString(), EventLogEntryType.Error);
+                    throw;
                 }
             }
 
