@@ -363,8 +363,7 @@ namespace AutoMate.BPAServer.Migration.v10
         {
             try
             {
-                // Any failure while creating tables is swallowed, so the caller gets no sign that
-                // creation failed.
+                // A failure while creating tables is passed on to the caller.
                 switch (theDataStoreType)
                 {
                     case Constructs.v10.DataStoreType.Microsoft_Access:
@@ -382,7 +381,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
             }
             catch(Exception ex1)
-            { }
+            { throw; }
         }
 
         /// <summary>
@@ -1258,6 +1257,7 @@ namespace AutoMate.BPAServer.Migration.v10
 
                 switch (SourceDataStoreType)
                 {
+                    case Constructs.v10.DataStoreType.OleDb:
                     case Constructs.v10.DataStoreType.Microsoft_Access:
                         V10DataStore.LoadOleDbDataAdapter(SourceConnectionString);
                         break;
@@ -1534,6 +1534,7 @@ namespace AutoMate.BPAServer.Migration.v10
 
                         myProcess.Start();
                         myProcess.WaitForExit();
+                        myProcess.Dispose();
 
                         AutoMate.Utilities.v10.StringManager.GuardedWriteToInternalLog(EVENTLOGSOURCE, string.Format("Finished bulk upgrading AML files on thread {0}.", System.Threading.Thread.CurrentThread.ManagedThreadId));
                     }, System.Threading.CancellationToken.None, System.Threading.Tasks.TaskCreationOptions.PreferFairness, System.Threading.Tasks.TaskScheduler.Default);
