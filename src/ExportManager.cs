@@ -302,13 +302,8 @@ namespace AutoMate.BPAServer.Migration.v10
                                             break;
                                         }
                                     }
-                                }
-                                if (addNew)
-                                {
-                                    lock (thePackage.ItemPermissions)
-                                    {
+                                    if (addNew)
                                         thePackage.ItemPermissions.Add(tempIP);
-                                    }
                                 }
                             }
                         }
@@ -377,7 +372,8 @@ namespace AutoMate.BPAServer.Migration.v10
             }
 
             // Does not clear canAdd being false from the read check. Either reason keeps the task
-            // out.
+            // out. The task is added under the same lock as the check, before its children are
+            // fetched, so a concurrent export of the same ID sees it.
             lock (thePackage.Tasks)
             {
                 foreach (TaskConstructV10 theExistingTask in thePackage.Tasks)
@@ -386,6 +382,7 @@ namespace AutoMate.BPAServer.Migration.v10
                         canAdd = false;
                         break;
                     }
+                if (canAdd) thePackage.Tasks.Add(theTask);
             }
 
             Task LoadTaskStepsTask = null;
@@ -413,13 +410,6 @@ namespace AutoMate.BPAServer.Migration.v10
 
                 //if this item is the generational superior, set the generational superior's parent id to the root... we are overwriting the parent id for ALL top level items
                 if (GenerationLevel == 0) theTask.ParentID = "{E893A7FD-2758-4315-9181-93F8728332E5}";
-
-                // Added before its children are fetched, so concurrent duplicate checks can see
-                // it.
-                lock (thePackage.Tasks)
-                {
-                    thePackage.Tasks.Add(theTask);
-                }
 
                 // Task Properties
                 GetTaskPropertiesTask = Task.Factory.StartNew(() =>
@@ -489,9 +479,6 @@ namespace AutoMate.BPAServer.Migration.v10
                                             break;
                                         }
                                     }
-                                }
-                                lock (thePackage.ItemPermissions)
-                                {
                                     if (addNew) thePackage.ItemPermissions.Add(theDBItemPermission);
                                 }
                             }
@@ -551,6 +538,9 @@ namespace AutoMate.BPAServer.Migration.v10
                 // on any match.
                 foreach (TriggerConstructV10 existingTrigger in thePackage.Triggers)
                     if (existingTrigger.ID == Trigger.ID) canAdd = false;
+                // Added under the same lock as the check, before its permissions are fetched, so a
+                // concurrent export of the same ID sees it.
+                if (canAdd) thePackage.Triggers.Add(Trigger);
             }
 
             Task getItemPermissions = null;
@@ -565,13 +555,6 @@ namespace AutoMate.BPAServer.Migration.v10
 
                 //if this item is the generational superior, set the generational superior's parent id to the root... we are overwriting the parent id for ALL top level items
                 if (GenerationLevel == 0) Trigger.ParentID = "{5B00CA35-3EFB-41ea-95C0-D8B50B9BFA9F}";
-
-                // Added before its permissions are fetched, so a concurrent export of the same ID
-                // sees it.
-                lock (thePackage.Triggers)
-                {
-                    thePackage.Triggers.Add(Trigger);
-                }
 
                 // Merges the condition's permission records into the package, skipping IDs already
                 // present.
@@ -593,13 +576,8 @@ namespace AutoMate.BPAServer.Migration.v10
                                             break;
                                         }
                                     }
-                                }
-                                if (addNew)
-                                {
-                                    lock (thePackage.ItemPermissions)
-                                    {
+                                    if (addNew)
                                         thePackage.ItemPermissions.Add(theDBItemPermission);
-                                    }
                                 }
                             }
                         }
@@ -660,6 +638,9 @@ namespace AutoMate.BPAServer.Migration.v10
                         canAdd = false;
                         break;
                     }
+                // Added under the same lock as the check, before its children are fetched, so a
+                // concurrent export of the same ID sees it.
+                if (canAdd) thePackage.Processes.Add(Process);
             }
 
             Task GetItemPermitionsTask = null;
@@ -674,13 +655,6 @@ namespace AutoMate.BPAServer.Migration.v10
 
                 //if this item is the generational superior, set the generational superior's parent id to the root... we are overwriting the parent id for ALL top level items
                 if (GenerationLevel == 0) Process.ParentID = "{8E19BEB0-9625-4810-AF6E-5EAD7069E83C}";
-
-                // Added before its children are fetched, so a concurrent export of the same ID
-                // sees it.
-                lock (thePackage.Processes)
-                {
-                    thePackage.Processes.Add(Process);
-                }
 
                 // Merges the process's permission records into the package, skipping IDs already
                 // present.
@@ -702,13 +676,8 @@ namespace AutoMate.BPAServer.Migration.v10
                                             break;
                                         }
                                     }
-                                }
-                                if (addNew)
-                                {
-                                    lock (thePackage.ItemPermissions)
-                                    {
+                                    if (addNew)
                                         thePackage.ItemPermissions.Add(theDBItemPermission);
-                                    }
                                 }
                             }
                         }
@@ -754,11 +723,15 @@ namespace AutoMate.BPAServer.Migration.v10
             if ( ! this.ValidateOperation(Workflow, CurrentUser.ID, ItemPermissionType.READ) )
             {
                 canAdd = false;
-                NamesOfObjectsNotExported.Add("Workflow: " + Workflow.Name);
+                lock (NamesOfObjectsNotExported)
+                {
+                    NamesOfObjectsNotExported.Add("Workflow: " + Workflow.Name);
+                }
             }
 
-            // The workflow is added before its references are followed. A workflow that is reached
-            // again, including one that refers back to itself, stops here and ends the recursion.
+            // The workflow is added under the same lock as the check, before its references are
+            // followed. A workflow that is reached again, including one that refers back to
+            // itself, stops here and ends the recursion.
             lock (thePackage.WorkFlows)
             {
                 foreach (WorkFlowConstructV10 theExistingWorkflow in thePackage.WorkFlows)
@@ -767,6 +740,7 @@ namespace AutoMate.BPAServer.Migration.v10
                         canAdd = false;
                         break;
                     }
+                if (canAdd) thePackage.WorkFlows.Add(Workflow);
             }
 
             // The four parallel reference exports share this list, and it is merged into the
@@ -789,13 +763,6 @@ namespace AutoMate.BPAServer.Migration.v10
                 Workflow.StartedOn = InfoManager.GetMinDateTime();
                 //if this item is the generational superior, set the generational superior's parent id to the root... we are overwriting the parent id for ALL top level items
                 if (GenerationLevel == 0) Workflow.ParentID = "{589D12C2-1282-4466-B7E3-FE547509AF31}";
-
-                // Must happen before WorkflowExportTask starts, so the duplicate check for nested
-                // workflows sees this one.
-                lock (thePackage.WorkFlows)
-                {
-                    thePackage.WorkFlows.Add(Workflow);
-                }
 
                 // Workflow Properties
                 GetWorkflowPropertiesTask = Task.Factory.StartNew(() =>
@@ -969,13 +936,8 @@ namespace AutoMate.BPAServer.Migration.v10
                                             break;
                                         }
                                     }
-                                }
-                                if (addNew)
-                                {
-                                    lock (thePackage.ItemPermissions)
-                                    {
+                                    if (addNew)
                                         thePackage.ItemPermissions.Add(theDBItemPermission);
-                                    }
                                 }
                             }
                         }
