@@ -8,7 +8,7 @@ using v9 = AutoMate.Constructs.v9;
 using v10 = AutoMate.Constructs.v10;
 
 /// <summary>
-/// The 9 to 10 conversion (job 8): workflows, triggers, exclusions and the stored secrets.
+/// The 9 to 10 conversion: workflows, triggers, exclusions and the stored secrets.
 /// </summary>
 public class ConversionTests
 {

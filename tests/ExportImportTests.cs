@@ -9,7 +9,7 @@ using AutoMate.Utilities.v10;
 using Xunit;
 
 /// <summary>
-/// ExportManager (issue 7) and ImportManager (issue 8) over MariaDB stores written and read
+/// ExportManager and ImportManager over MariaDB stores written and read
 /// through the v10 data manager.
 /// </summary>
 public class ExportImportTests

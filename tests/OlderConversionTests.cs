@@ -8,7 +8,7 @@ using To9 = AutoMate.BPAServer.Migration.v9.ConversionManager;
 using To10 = AutoMate.BPAServer.Migration.v10.ConversionManager;
 
 /// <summary>
-/// The 7 to 8 server and agent properties (job 9), and the 7 to 8 to 9 to 10 converter chain.
+/// The 7 to 8 server and agent properties and the 7 to 8 to 9 to 10 converter chain.
 /// </summary>
 public class OlderConversionTests
 {
