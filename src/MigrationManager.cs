@@ -603,32 +603,26 @@ namespace AutoMate.BPAServer.Migration.v10
             // record type.
             ulong BitFieldOfTablesToTransfer = 0;
 
-            // The bits map to record types as follows: 1 folders, 2 tasks, 4 processes, 8
-            // workflows, 16 triggers, 32 users, 64 user groups, 128 agents, 256 agent groups, 512
-            // agent properties, 1024 workflow properties, 2048 task properties, 4096 item
-            // permissions, 8192 system permissions, 16384 general events, 32768 execution events,
-            // 65536 workflow item properties, 131072 server properties, 262144 exclusions, 524288
-            // API permissions.
-            BitFieldOfTablesToTransfer += 256UL;
-            BitFieldOfTablesToTransfer += 512UL;
-            BitFieldOfTablesToTransfer += 128UL;
-            BitFieldOfTablesToTransfer += 262144UL;
-            BitFieldOfTablesToTransfer += 32768UL;
-            BitFieldOfTablesToTransfer += 1UL;
-            BitFieldOfTablesToTransfer += 16384UL;
-            BitFieldOfTablesToTransfer += 4096UL;
-            BitFieldOfTablesToTransfer += 4UL;
-            BitFieldOfTablesToTransfer += 8192UL;
-            BitFieldOfTablesToTransfer += 2048UL;
-            BitFieldOfTablesToTransfer += 2UL;
-            BitFieldOfTablesToTransfer += 16UL;
-            BitFieldOfTablesToTransfer += 64UL;
-            BitFieldOfTablesToTransfer += 32UL;
-            BitFieldOfTablesToTransfer += 65536UL;
-            BitFieldOfTablesToTransfer += 1024UL;
-            BitFieldOfTablesToTransfer += 8UL;
-            BitFieldOfTablesToTransfer += 131072UL;
-            BitFieldOfTablesToTransfer += 524288UL;
+            BitFieldOfTablesToTransfer += (ulong)Tables.AgentGroups;
+            BitFieldOfTablesToTransfer += (ulong)Tables.AgentProperties;
+            BitFieldOfTablesToTransfer += (ulong)Tables.Agents;
+            BitFieldOfTablesToTransfer += (ulong)Tables.Exclusions;
+            BitFieldOfTablesToTransfer += (ulong)Tables.ExecutionEvents;
+            BitFieldOfTablesToTransfer += (ulong)Tables.Folders;
+            BitFieldOfTablesToTransfer += (ulong)Tables.GeneralEvents;
+            BitFieldOfTablesToTransfer += (ulong)Tables.ItemPermissions;
+            BitFieldOfTablesToTransfer += (ulong)Tables.Processes;
+            BitFieldOfTablesToTransfer += (ulong)Tables.SystemPermissions;
+            BitFieldOfTablesToTransfer += (ulong)Tables.TaskProperties;
+            BitFieldOfTablesToTransfer += (ulong)Tables.Tasks;
+            BitFieldOfTablesToTransfer += (ulong)Tables.Triggers;
+            BitFieldOfTablesToTransfer += (ulong)Tables.UserGroups;
+            BitFieldOfTablesToTransfer += (ulong)Tables.Users;
+            BitFieldOfTablesToTransfer += (ulong)Tables.WorkflowItemProperties;
+            BitFieldOfTablesToTransfer += (ulong)Tables.WorkflowProperties;
+            BitFieldOfTablesToTransfer += (ulong)Tables.Workflows;
+            BitFieldOfTablesToTransfer += (ulong)Tables.ServerProperties;
+            BitFieldOfTablesToTransfer += (ulong)Tables.ApiPermissions;
 
             return BitFieldOfTablesToTransfer;
         }
@@ -696,7 +690,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 AutoMate.Constructs.v7.ConstructCollection V7ConstructList = null;
 
                 FolderList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 1UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Folders) != 0)
                 {
                     V7ConstructList = V7DataStore.GetAllConstructs(Constructs.v7.ConstructType.Folder);
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -706,7 +700,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 TaskList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 2UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Tasks) != 0)
                 {
                     V7ConstructList = V7DataStore.GetAllConstructs(Constructs.v7.ConstructType.Task);
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -720,7 +714,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 ProcessList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 4UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Processes) != 0)
                 {
                     V7ConstructList = V7DataStore.GetAllConstructs(Constructs.v7.ConstructType.Process);
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -730,7 +724,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 WorkflowList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 8UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Workflows) != 0)
                 {
                     V7ConstructList = V7DataStore.GetAllConstructs(Constructs.v7.ConstructType.WorkFlow);
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -740,7 +734,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 TriggerList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 16UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Triggers) != 0)
                 {
                     V7ConstructList = V7DataStore.GetAllConstructs(Constructs.v7.ConstructType.AppEventCondition);
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -750,7 +744,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 UsersList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 32UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Users) != 0)
                 {
                     V7ConstructList = V7DataStore.GetAllConstructs(Constructs.v7.ConstructType.User);
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -760,7 +754,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 UserGroupsList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 64UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.UserGroups) != 0)
                 {
                     V7ConstructList = V7DataStore.GetAllConstructs(Constructs.v7.ConstructType.Role);
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -770,7 +764,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 AgentList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 128UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Agents) != 0)
                 {
                     V7ConstructList = V7DataStore.GetAllConstructs(Constructs.v7.ConstructType.Agent);
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -780,7 +774,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 AgentGroupList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 256UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.AgentGroups) != 0)
                 {
                     V7ConstructList = V7DataStore.GetAllConstructs(Constructs.v7.ConstructType.AgentGroup);
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -790,7 +784,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 AgentPropertiesList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 512UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.AgentProperties) != 0)
                 {
                     V7ConstructList = V7DataStore.GetAllConstructs(Constructs.v7.ConstructType.AgentProperties);
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -800,7 +794,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 WorkflowPropertiesList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 1024UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.WorkflowProperties) != 0)
                 {
                     V7ConstructList = V7DataStore.GetAllConstructs(Constructs.v7.ConstructType.WorkFlowProperties);
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -810,7 +804,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 TaskPropertiesList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 2048UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.TaskProperties) != 0)
                 {
                     V7ConstructList = V7DataStore.GetAllConstructs(Constructs.v7.ConstructType.TaskProperties);
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -819,18 +813,18 @@ namespace AutoMate.BPAServer.Migration.v10
                     }
                 }
 
-                if ((BitFieldOfTablesToTransfer & 4096UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.ItemPermissions) != 0)
                 {
                     ItemPermissionsList = V7DataStore.GetAllItemPermissions();
                 }
 
-                if ((BitFieldOfTablesToTransfer & 8192UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.SystemPermissions) != 0)
                 {
                     SystemPermissionsList = V7DataStore.GetAllSystemPermissions();
                 }
 
                 GeneralEventsList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 16384UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.GeneralEvents) != 0)
                 {
                     V7ConstructList = V7DataStore.GetConstructsWithWhereClause(Constructs.v7.ConstructType.GeneralEvent, "");
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -840,7 +834,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 ExecutionEventsList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 32768UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.ExecutionEvents) != 0)
                 {
                     V7ConstructList = V7DataStore.GetConstructsWithWhereClause(Constructs.v7.ConstructType.ExecutionEvent, "");
                     for (int i = 0; i < V7ConstructList.Count; i++)
@@ -886,7 +880,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 AutoMate.Constructs.v8.ConstructCollection V8ConstructList = null;
 
                 FolderList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 1UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Folders) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.Folder);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -896,7 +890,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 TaskList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 2UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Tasks) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.Task);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -906,7 +900,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 ProcessList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 4UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Processes) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.Process);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -916,7 +910,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 WorkflowList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 8UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Workflows) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.WorkFlow);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -926,7 +920,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 TriggerList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 16UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Triggers) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.AppEventCondition);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -936,7 +930,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 UsersList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 32UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Users) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.User);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -946,7 +940,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 UserGroupsList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 64UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.UserGroups) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.Role);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -956,7 +950,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 AgentList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 128UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Agents) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.Agent);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -966,7 +960,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 AgentGroupList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 256UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.AgentGroups) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.AgentGroup);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -976,7 +970,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 AgentPropertiesList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 512UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.AgentProperties) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.AgentProperties);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -986,7 +980,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 WorkflowPropertiesList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 1024UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.WorkflowProperties) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.WorkFlowProperties);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -996,7 +990,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 WorkflowItemPropertiesList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 65536UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.WorkflowItemProperties) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.WorkFlowItemProperties);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -1006,7 +1000,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 TaskPropertiesList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 2048UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.TaskProperties) != 0)
                 {
                     V8ConstructList = V8DataStore.GetAllConstructs(Constructs.v8.ConstructType.TaskProperties);
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -1015,18 +1009,18 @@ namespace AutoMate.BPAServer.Migration.v10
                     }
                 }
                 
-                if ((BitFieldOfTablesToTransfer & 4096UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.ItemPermissions) != 0)
                 {
                     ItemPermissionsList = V8DataStore.GetAllItemPermissions();
                 }
                 
-                if ((BitFieldOfTablesToTransfer & 8192UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.SystemPermissions) != 0)
                 {
                     SystemPermissionsList = V8DataStore.GetAllSystemPermissions();
                 }
                 
                 GeneralEventsList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 16384UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.GeneralEvents) != 0)
                 {
                     V8ConstructList = V8DataStore.GetConstructsWithWhereClause(Constructs.v8.ConstructType.GeneralEvent, "");
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -1036,7 +1030,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 ExecutionEventsList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 32768UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.ExecutionEvents) != 0)
                 {
                     V8ConstructList = V8DataStore.GetConstructsWithWhereClause(Constructs.v8.ConstructType.ExecutionEvent, "");
                     for (int i = 0; i < V8ConstructList.Count; i++)
@@ -1045,7 +1039,7 @@ namespace AutoMate.BPAServer.Migration.v10
                     }
                 }
 
-                if ((BitFieldOfTablesToTransfer & 131072UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.ServerProperties) != 0)
                 {
                     ServerPropertiesConstruct = V8DataStore.GetServerProperties("{F910794D-0969-409d-9096-BB9A5BF3D5FE}");
                 }
@@ -1077,7 +1071,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 AutoMate.Constructs.v9.ConstructCollection V9ConstructList = null;
 
                 FolderList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 1UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Folders) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.Folder);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1087,7 +1081,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 TaskList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 2UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Tasks) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.Task);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1097,7 +1091,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 ProcessList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 4UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Processes) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.Process);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1107,7 +1101,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 WorkflowList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 8UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Workflows) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.WorkFlow);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1117,7 +1111,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 TriggerList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 16UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Triggers) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.AppEventCondition);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1127,7 +1121,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 UsersList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 32UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Users) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.User);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1137,7 +1131,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 UserGroupsList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 64UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.UserGroups) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.Role);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1147,7 +1141,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 AgentList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 128UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Agents) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.Agent);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1157,7 +1151,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 AgentGroupList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 256UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.AgentGroups) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.AgentGroup);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1167,7 +1161,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 AgentPropertiesList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 512UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.AgentProperties) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.AgentProperties);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1177,7 +1171,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 WorkflowPropertiesList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 1024UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.WorkflowProperties) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.WorkFlowProperties);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1187,7 +1181,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
                 
                 WorkflowItemPropertiesList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 65536UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.WorkflowItemProperties) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.WorkFlowItemProperties);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1197,7 +1191,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 TaskPropertiesList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 2048UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.TaskProperties) != 0)
                 {
                     V9ConstructList = V9DataStore.GetAllConstructs(Constructs.v9.ConstructType.TaskProperties);
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1206,24 +1200,24 @@ namespace AutoMate.BPAServer.Migration.v10
                     }
                 }
                 
-                if ((BitFieldOfTablesToTransfer & 4096UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.ItemPermissions) != 0)
                 {
                     ItemPermissionsList = V9DataStore.GetAllItemPermissions();
                 }
                 
-                if ((BitFieldOfTablesToTransfer & 8192UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.SystemPermissions) != 0)
                 {
                     SystemPermissionsList = V9DataStore.GetAllSystemPermissions();
                 }
 
-                if ((BitFieldOfTablesToTransfer & 262144UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Exclusions) != 0)
                 {
                     // "%" together with the system type loads the exclusions of every item.
                     ExclusionPeriodList = V9DataStore.GetAllItemExclusionsForItem("%", Constructs.v9.ConstructType.BPASystem);
                 }
                 
                 GeneralEventsList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 16384UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.GeneralEvents) != 0)
                 {
                     V9ConstructList = V9DataStore.GetConstructsWithWhereClause(Constructs.v9.ConstructType.GeneralEvent, "");
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1233,7 +1227,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
 
                 ExecutionEventsList = new ArrayList();
-                if ((BitFieldOfTablesToTransfer & 32768UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.ExecutionEvents) != 0)
                 {
                     V9ConstructList = V9DataStore.GetConstructsWithWhereClause(Constructs.v9.ConstructType.ExecutionEvent, "");
                     for (int i = 0; i < V9ConstructList.Count; i++)
@@ -1242,7 +1236,7 @@ namespace AutoMate.BPAServer.Migration.v10
                     }
                 }
 
-                if ((BitFieldOfTablesToTransfer & 131072UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.ServerProperties) != 0)
                 {
                     ServerPropertiesConstruct = V9DataStore.GetServerProperties("{F910794D-0969-409d-9096-BB9A5BF3D5FE}");
                 }
@@ -1276,83 +1270,83 @@ namespace AutoMate.BPAServer.Migration.v10
                 // Version 10 stores return collections that can be used directly. A list whose bit
                 // is clear stays null, and the later passes check the same bit before they read
                 // it.
-                if ((BitFieldOfTablesToTransfer & 1UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Folders) != 0)
                 {
                     FolderList = V10DataStore.GetAllConstructs(Constructs.v10.ConstructType.Folder);
                 }
-                if ((BitFieldOfTablesToTransfer & 2UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Tasks) != 0)
                 {
                     TaskList = V10DataStore.GetAllConstructs(Constructs.v10.ConstructType.Task);
                 }
-                if ((BitFieldOfTablesToTransfer & 4UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Processes) != 0)
                 {
                     ProcessList = V10DataStore.GetAllConstructs(Constructs.v10.ConstructType.Process);
                 }
-                if ((BitFieldOfTablesToTransfer & 8UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Workflows) != 0)
                 {
                     WorkflowList = V10DataStore.GetAllWorkflows();
                 }
-                if ((BitFieldOfTablesToTransfer & 16UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Triggers) != 0)
                 {
                     TriggerList = V10DataStore.GetAllConstructs(Constructs.v10.ConstructType.AppEventCondition);
                 }
-                if ((BitFieldOfTablesToTransfer & 32UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Users) != 0)
                 {
                     UsersList = V10DataStore.GetAllConstructs(Constructs.v10.ConstructType.User);
                 } 
-                if ((BitFieldOfTablesToTransfer & 64UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.UserGroups) != 0)
                 {
                     UserGroupsList = V10DataStore.GetAllConstructs(Constructs.v10.ConstructType.Role);
                 }
-                if ((BitFieldOfTablesToTransfer & 128UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Agents) != 0)
                 {
                     AgentList = V10DataStore.GetAllConstructs(Constructs.v10.ConstructType.Agent);
                 }
-                if ((BitFieldOfTablesToTransfer & 256UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.AgentGroups) != 0)
                 {
                     AgentGroupList = V10DataStore.GetAllConstructs(Constructs.v10.ConstructType.AgentGroup);
                 }
-                if ((BitFieldOfTablesToTransfer & 512UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.AgentProperties) != 0)
                 {
                     AgentPropertiesList = V10DataStore.GetAllConstructs(Constructs.v10.ConstructType.AgentProperties);
                 }
-                if ((BitFieldOfTablesToTransfer & 1024UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.WorkflowProperties) != 0)
                 {
                     WorkflowPropertiesList = V10DataStore.GetAllConstructs(Constructs.v10.ConstructType.WorkFlowProperties);
                 }
-                if ((BitFieldOfTablesToTransfer & 65536UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.WorkflowItemProperties) != 0)
                 {
                     WorkflowItemPropertiesList = V10DataStore.GetAllConstructs(Constructs.v10.ConstructType.WorkFlowItemProperties);
                 }
-                if ((BitFieldOfTablesToTransfer & 2048UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.TaskProperties) != 0)
                 {
                     TaskPropertiesList = V10DataStore.GetAllConstructs(Constructs.v10.ConstructType.TaskProperties);
                 }
-                if ((BitFieldOfTablesToTransfer & 4096UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.ItemPermissions) != 0)
                 {
                     ItemPermissionsList = V10DataStore.GetAllItemPermissions();
                 }
-                if ((BitFieldOfTablesToTransfer & 8192UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.SystemPermissions) != 0)
                 {
                     SystemPermissionsList = V10DataStore.GetAllSystemPermissions();
                 }
-                if ((BitFieldOfTablesToTransfer & 262144UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.Exclusions) != 0)
                 {
                     ExclusionPeriodList = V10DataStore.GetAllItemExclusionsForItem("%", Constructs.v10.ConstructType.BPASystem);
                 }
-                if ((BitFieldOfTablesToTransfer & 16384UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.GeneralEvents) != 0)
                 {
                     GeneralEventsList = V10DataStore.GetConstructsWithWhereClause(Constructs.v10.ConstructType.GeneralEvent, "");
                 }
-                if ((BitFieldOfTablesToTransfer & 32768UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.ExecutionEvents) != 0)
                 {
                     ExecutionEventsList = V10DataStore.GetConstructsWithWhereClause(Constructs.v10.ConstructType.ExecutionEvent, "");
                 }
-                if ((BitFieldOfTablesToTransfer & 131072UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.ServerProperties) != 0)
                 {
                     ServerPropertiesConstruct = V10DataStore.GetServerProperties("{F910794D-0969-409d-9096-BB9A5BF3D5FE}");
                 }
-                if ((BitFieldOfTablesToTransfer & 524288UL) != 0)
+                if ((BitFieldOfTablesToTransfer & (ulong)Tables.ApiPermissions) != 0)
                 {
                     ApiPermissionsList = V10DataStore.GetAllApiPermissions();
                 }
@@ -1364,7 +1358,7 @@ namespace AutoMate.BPAServer.Migration.v10
             TimingText = new StringBuilder();
             // Each record type is upgraded only when its bit is set. The same bits decide what the
             // commit pass writes, so a bit that was clear here leaves that dictionary empty.
-            if ((BitFieldOfTablesToTransfer & 1UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Folders) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -1407,7 +1401,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 2UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Tasks) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -1471,11 +1465,10 @@ namespace AutoMate.BPAServer.Migration.v10
                 // covers 84–99, which is 16 IDs.
                 int RangeSize= (int)Math.Floor((double)TaskIDs.Count / ThreadCount);
 
-                string ExtractedPath = AutoMate.Utilities.v10.InfoManager.GetExePath();
-                String ExePathAndFilename = Path.Combine(ExtractedPath, "ImportUtil.exe");
-                string ExtractedBackupFolder= TempFolderPath;
+                string ExeFolderPath = AutoMate.Utilities.v10.InfoManager.GetExePath();
+                String ExePathAndFilename = Path.Combine(ExeFolderPath, "ImportUtil.exe");
 
-                List<System.Threading.Tasks.Task> Tasks = new List<System.Threading.Tasks.Task>();
+                List<System.Threading.Tasks.Task> WorkerTasks = new List<System.Threading.Tasks.Task>();
                 for (int CurrentThread = 0; CurrentThread < ThreadCount; CurrentThread++)
                 {
                     // This task is never given any work. It is started from inside the worker only
@@ -1492,8 +1485,8 @@ namespace AutoMate.BPAServer.Migration.v10
 
                         // Each worker has its own input and output files, numbered by worker, so
                         // parallel helper processes never share a file.
-                        string MyInputFile = Path.Combine(ExtractedBackupFolder, string.Format("BulkUpgradeInput{0}.txt", ThisThreadID));
-                        string MyOutputFile = Path.Combine(ExtractedBackupFolder, string.Format("BulkUpgradeOutput{0}.txt", ThisThreadID));
+                        string MyInputFile = Path.Combine(TempFolderPath, string.Format("BulkUpgradeInput{0}.txt", ThisThreadID));
+                        string MyOutputFile = Path.Combine(TempFolderPath, string.Format("BulkUpgradeOutput{0}.txt", ThisThreadID));
 
                         StringBuilder MyInputText = new StringBuilder();
 
@@ -1539,7 +1532,7 @@ namespace AutoMate.BPAServer.Migration.v10
                         AutoMate.Utilities.v10.StringManager.GuardedWriteToInternalLog(EVENTLOGSOURCE, string.Format("Finished bulk upgrading AML files on thread {0}.", System.Threading.Thread.CurrentThread.ManagedThreadId));
                     }, System.Threading.CancellationToken.None, System.Threading.Tasks.TaskCreationOptions.PreferFairness, System.Threading.Tasks.TaskScheduler.Default);
 
-                    Tasks.Add(TaskToBlockOn);
+                    WorkerTasks.Add(TaskToBlockOn);
                     // Waiting here keeps the loop from incrementing CurrentThread until the worker
                     // just started has taken its own copy of it. The workers still run in parallel
                     // after this point.
@@ -1548,7 +1541,7 @@ namespace AutoMate.BPAServer.Migration.v10
 
                 // Every helper must have finished before any script is read back. If a worker
                 // threw, WaitAll throws an AggregateException here.
-                System.Threading.Tasks.Task.WaitAll(Tasks.ToArray());
+                System.Threading.Tasks.Task.WaitAll(WorkerTasks.ToArray());
 
                 // Each upgraded script replaces the AML on its in-memory task, and the temp file
                 // is then deleted. If a file is missing, ReadAllText throws and stops the
@@ -1569,7 +1562,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 4UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Processes) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -1607,7 +1600,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 8UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Workflows) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -1645,7 +1638,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 16UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Triggers) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -1682,7 +1675,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 32UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Users) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -1717,8 +1710,8 @@ namespace AutoMate.BPAServer.Migration.v10
                     {
                         // Properties are read once from a fresh permissions object, then reused
                         // for all four folder kinds below.
-                        Type PermissionOperatorType = new AutoMate.Constructs.v10.ItemPermissionsConstruct().GetType();
-                        System.Reflection.PropertyInfo[] BaseProperties = PermissionOperatorType.GetProperties();
+                        Type ItemPermissionsType = new AutoMate.Constructs.v10.ItemPermissionsConstruct().GetType();
+                        System.Reflection.PropertyInfo[] BaseProperties = ItemPermissionsType.GetProperties();
 
                         #region Conditions
                         if (string.IsNullOrWhiteSpace(UserConstructToConvertV10.ConditionFolderID))
@@ -1887,7 +1880,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 64UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.UserGroups) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -1924,7 +1917,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 128UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Agents) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -1961,7 +1954,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 256UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.AgentGroups) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -1998,7 +1991,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 512UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.AgentProperties) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2039,7 +2032,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 1024UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.WorkflowProperties) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2077,7 +2070,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 65536UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.WorkflowItemProperties) != 0)
             {
                 // A version 7 source never fills WorkflowItemPropertiesList. This guard skips the
                 // pass instead of counting a null list.
@@ -2134,7 +2127,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
             }
 
-            if ((BitFieldOfTablesToTransfer & 2048UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.TaskProperties) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2176,7 +2169,7 @@ namespace AutoMate.BPAServer.Migration.v10
 
             // This pass runs after the user pass. A source row for a folder and group that already
             // got a row for a new personal folder above would make Add throw.
-            if ((BitFieldOfTablesToTransfer & 4096UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.ItemPermissions) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2222,7 +2215,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 262144UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Exclusions) != 0)
             {
 
                 // Exclusions are loaded only from version 9 and 10 sources, so there is only one
@@ -2266,7 +2259,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 }
             }
 
-            if ((BitFieldOfTablesToTransfer & 8192UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.SystemPermissions) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2304,7 +2297,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 16384UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.GeneralEvents) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2341,7 +2334,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 32768UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.ExecutionEvents) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2379,7 +2372,7 @@ namespace AutoMate.BPAServer.Migration.v10
             }
 
             // Server properties are always processed, whatever the bit field says. For version 8
-            // to 10 sources that do not have bit 131072 set, the value passed into the chain is
+            // to 10 sources that do not have the ServerProperties bit set, the value passed into the chain is
             // null.
             StartTime = DateTime.Now;
             {
@@ -2412,7 +2405,7 @@ namespace AutoMate.BPAServer.Migration.v10
             string Timingmsg = string.Format("Server Properties: {0}", DateTime.Now - StartTime);
             TimingText.AppendLine(Timingmsg);
 
-            if ((BitFieldOfTablesToTransfer & 524288UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.ApiPermissions) != 0)
             {
                 // API permissions exist only in version 10 sources, so no conversion is done and
                 // records are only cast.
@@ -2485,7 +2478,7 @@ namespace AutoMate.BPAServer.Migration.v10
             #region Commit Processing
             // Folders come first because records of every other type can live in a folder, and
             // that includes the personal folders created during the user pass.
-            if ((BitFieldOfTablesToTransfer & 1UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Folders) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2502,7 +2495,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 2UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Tasks) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2519,7 +2512,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 4UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Processes) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2536,7 +2529,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 8UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Workflows) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2553,7 +2546,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 16UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Triggers) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2570,7 +2563,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 32UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Users) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2587,7 +2580,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 64UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.UserGroups) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2604,7 +2597,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 128UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Agents) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2621,7 +2614,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 256UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.AgentGroups) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2638,7 +2631,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 512UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.AgentProperties) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2655,7 +2648,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 1024UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.WorkflowProperties) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2672,7 +2665,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 65536UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.WorkflowItemProperties) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2689,7 +2682,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 2048UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.TaskProperties) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2710,7 +2703,7 @@ namespace AutoMate.BPAServer.Migration.v10
             // We must send every v10 database schema item permissions row
             // Because of this, we must include Migration table processing for folders before this
             // operation in the commit order
-            if ((BitFieldOfTablesToTransfer & 4096UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.ItemPermissions) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2735,7 +2728,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 8192UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.SystemPermissions) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2752,21 +2745,21 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 262144UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.Exclusions) != 0)
             {
                 StartTime = DateTime.Now;
 
                 int CurrentCount = 0;
                 int MaxCount = 0;
-                foreach (var ItemPermissionsList in m_Exclusions.Values)
+                foreach (var ConstructExclusionsList in m_Exclusions.Values)
                 {
-                    MaxCount += ItemPermissionsList.Values.Count;
+                    MaxCount += ConstructExclusionsList.Values.Count;
                 }
-                foreach (var ItemPermissionsList in m_Exclusions.Values)
+                foreach (var ConstructExclusionsList in m_Exclusions.Values)
                 {
-                    foreach (var ItemPermissionsItem in ItemPermissionsList.Values)
+                    foreach (var ExclusionPeriodItem in ConstructExclusionsList.Values)
                     {
-                        TargetDatastore.CreateRecord(ItemPermissionsItem);
+                        TargetDatastore.CreateRecord(ExclusionPeriodItem);
                         RaiseOnConstructMigrated("Exclusions", ++CurrentCount, MaxCount);
                     }
                 }
@@ -2775,7 +2768,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 16384UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.GeneralEvents) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2792,7 +2785,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 TimingText.AppendLine(msg);
             }
 
-            if ((BitFieldOfTablesToTransfer & 32768UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.ExecutionEvents) != 0)
             {
                 StartTime = DateTime.Now;
 
@@ -2828,7 +2821,7 @@ namespace AutoMate.BPAServer.Migration.v10
             string Timingmsg = string.Format("Server Properties: {0}", DateTime.Now - StartTime);
             TimingText.AppendLine(Timingmsg);
 
-            if ((BitFieldOfTablesToTransfer & 524288UL) != 0)
+            if ((BitFieldOfTablesToTransfer & (ulong)Tables.ApiPermissions) != 0)
             {
                 StartTime = DateTime.Now;
 
