@@ -145,17 +145,17 @@ namespace AutoMate.BPAServer.Migration.v10
                     }
                     else
                     {
-                        int noOfTypes = 0;
-                        int processflag = 0;
-                        int foldertypes = 0;
+                        int workflowFlag = 0;
+                        int taskFlag = 0;
+                        int triggerFlag = 0;
                         if (Package.WorkFlows.Count > 0)
-                            noOfTypes = 1;
+                            workflowFlag = 1;
                         if (Package.Tasks.Count > 0)
-                            processflag = 1;
+                            taskFlag = 1;
                         if (Package.Triggers.Count > 0)
-                            foldertypes = 1;
+                            triggerFlag = 1;
                         bool multitype = false;
-                        if ((noOfTypes + processflag + foldertypes) > 1)
+                        if ((workflowFlag + taskFlag + triggerFlag) > 1)
                             multitype = true;
                         foreach (FolderConstruct Folder in Package.Folders)
                         {
@@ -262,15 +262,15 @@ namespace AutoMate.BPAServer.Migration.v10
                         }
                     }
 
-                    String TriggerSecurityPArent = TriggersConstruct.Guid;
+                    String TriggerSecurityParent = TriggersConstruct.Guid;
                     if (Request.FolderContentsType == ConstructType.Trigger)
-                        TriggerSecurityPArent = FolderID;
+                        TriggerSecurityParent = FolderID;
 
                     if (Request.ImportConflicts.Count == 0)
                     {
                         foreach (TriggerConstruct Trigger in Package.Triggers)
                         {
-                            string ParentId = TriggerSecurityPArent;
+                            string ParentId = TriggerSecurityParent;
                             if (ShouldUseConstructsParentID(Trigger, Package))
                                 ParentId = Trigger.ParentID;
 
@@ -294,7 +294,7 @@ namespace AutoMate.BPAServer.Migration.v10
                             //A package folder imported under a new ID takes its contents along
                             if (Trigger.ParentID != null && OldIDToNewID.ContainsKey(Trigger.ParentID))
                                 Trigger.ParentID = OldIDToNewID[Trigger.ParentID];
-                            String ParentID = TriggerSecurityPArent;
+                            String ParentID = TriggerSecurityParent;
                             if (ShouldUseConstructsParentID(Trigger, Package))
                                 ParentID = Trigger.ParentID;
 
@@ -1400,8 +1400,8 @@ namespace AutoMate.BPAServer.Migration.v10
                                 if (ExtraWIPCollection != null && ExtraWIPCollection.Count > 0)
                                 {
                                     ArrayList theWIPToDelete = new ArrayList();
-                                    theWIPToDelete.AddRange(((WorkFlowConstruct)ConflictingConstruct).Items);
-                                    theWIPToDelete.AddRange(((WorkFlowConstruct)ConflictingConstruct).Triggers);
+                                    theWIPToDelete.AddRange(ConflictingConstruct.Items);
+                                    theWIPToDelete.AddRange(ConflictingConstruct.Triggers);
                                     foreach (WorkFlowItemConstruct theWorkFlowItemToDelete in theWIPToDelete)
                                     {
                                         for (int i = 0; i < ExtraWIPCollection.Count; i++)
@@ -1525,15 +1525,15 @@ namespace AutoMate.BPAServer.Migration.v10
                     
                     if (AgentNameHashTable.ContainsKey(Item.AgentID.ToLower()))
                     {
-                        AgentConstruct TempAgent = (AgentConstruct)AgentNameHashTable[Item.AgentID.ToLower()];
+                        AgentConstruct TempAgent = AgentNameHashTable[Item.AgentID.ToLower()];
                         Item.AgentID = TempAgent.ID;
                     }
                 }
 
-                ArrayList Items1 = new ArrayList();
-                Items1.AddRange(ImportingWorkflow.Items);
-                Items1.AddRange(ImportingWorkflow.Triggers);
-                foreach (WorkFlowItemConstruct Item in Items1)
+                ArrayList ItemsToRelink = new ArrayList();
+                ItemsToRelink.AddRange(ImportingWorkflow.Items);
+                ItemsToRelink.AddRange(ImportingWorkflow.Triggers);
+                foreach (WorkFlowItemConstruct Item in ItemsToRelink)
                 {
                     if (OldIDToNewID.ContainsKey(Item.ConstructID))
                         Item.ConstructID = OldIDToNewID[Item.ConstructID];
@@ -1586,8 +1586,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 {
                     if (WorkflowItemPropertiesHashtable.ContainsKey(TempWorkflowItem.ID))
                     {
-                        WorkflowItemPropertiesConstruct theObjectInfo = (WorkflowItemPropertiesConstruct)WorkflowItemPropertiesHashtable[TempWorkflowItem.ID];
-                        m_DataManager.CreateRecord(theObjectInfo);
+                        m_DataManager.CreateRecord(WorkflowItemPropertiesHashtable[TempWorkflowItem.ID]);
                     }
                 }
                 if (OnWorkflowModified != null)
