@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using AutoMate.Constructs.v10;
 using AutoMate.Utilities.v10;
-using ItemPermissionsV7 = AutoMate.Constructs.v10.ItemPermissionsConstruct;
 using ItemPermissionsV10 = AutoMate.Constructs.v10.ItemPermissionsConstruct;
-using AutomationObjectInfoConstructV7 = AutoMate.Constructs.v10.AutomationObjectInfoConstruct;
 using AutomationConstructV10 = AutoMate.Constructs.v10.AutomationConstruct;
 using AutomationObjectInfoConstructV10 = AutoMate.Constructs.v10.AutomationObjectInfoConstruct;
 using FolderConstructV10 = AutoMate.Constructs.v10.FolderConstruct;
@@ -17,10 +15,8 @@ using TriggerConstructV10 = AutoMate.Constructs.v10.TriggerConstruct;
 using UserConstructV10 = AutoMate.Constructs.v10.UserConstruct;
 using WorkFlowConstructV10 = AutoMate.Constructs.v10.WorkFlowConstruct;
 using WorkflowItemConstructV10 = AutoMate.Constructs.v10.WorkFlowItemConstruct;
-using WorkFlowItemConstructV7 = AutoMate.Constructs.v7.WorkFlowItemConstruct;
 using WorkflowItemPropertiesConstruct = AutoMate.Constructs.v10.WorkflowItemPropertiesConstruct;
 using WorkFlowTriggerConstructV10 = AutoMate.Constructs.v10.WorkFlowTriggerConstruct;
-using WorkFlowTriggerConstructV7 = AutoMate.Constructs.v7.WorkFlowTriggerConstruct;
 using WorkflowPropertiesConstruct = AutoMate.Constructs.v10.WorkflowPropertiesConstruct;
 
 namespace AutoMate.BPAServer.Migration.v10
@@ -345,8 +341,7 @@ namespace AutoMate.BPAServer.Migration.v10
         private bool ExportTask(string TaskID, PackageConstruct1000 thePackage, UserConstructV10 CurrentUser, int GenerationLevel, ref List<string> NamesOfObjectsNotExported)
         {
             TaskConstructV10 theTask = (TaskConstructV10)m_DataManager.GetRecord(TaskID, ConstructType.TASK);
-            bool success = this.ExportTask(theTask, thePackage, CurrentUser, GenerationLevel, ref NamesOfObjectsNotExported);
-            return success;
+            return this.ExportTask(theTask, thePackage, CurrentUser, GenerationLevel, ref NamesOfObjectsNotExported);
         }
         /// <summary>
         /// Adds the task with its steps, properties, permissions and exclusion schedules. It
@@ -508,8 +503,7 @@ namespace AutoMate.BPAServer.Migration.v10
         private bool ExportTrigger(string TriggerID, PackageConstruct1000 thePackage, UserConstructV10 CurrentUser, int GenerationLevel, ref List<string> NamesOfObjectsNotExported)
         {
             TriggerConstructV10 theTrigger = (TriggerConstructV10)m_DataManager.GetRecord(TriggerID, ConstructType.TRIGGER);
-            bool success = ExportTrigger(theTrigger, thePackage, CurrentUser, GenerationLevel, ref NamesOfObjectsNotExported);
-            return success;
+            return ExportTrigger(theTrigger, thePackage, CurrentUser, GenerationLevel, ref NamesOfObjectsNotExported);
         }
         /// <summary>
         /// Exports a condition with its permissions and exclusion schedules. It returns true
@@ -607,8 +601,7 @@ namespace AutoMate.BPAServer.Migration.v10
         private bool ExportProcess(string ProcessID, PackageConstruct1000 thePackage, UserConstructV10 CurrentUser, int GenerationLevel, ref List<string> NamesOfObjectsNotExported)
         {
             ProcessConstruct theProcess = (ProcessConstruct)m_DataManager.GetRecord(ProcessID, ConstructType.PROCESS);
-            bool success = this.ExportProcess(theProcess, thePackage, CurrentUser, GenerationLevel, ref NamesOfObjectsNotExported);
-            return success;
+            return this.ExportProcess(theProcess, thePackage, CurrentUser, GenerationLevel, ref NamesOfObjectsNotExported);
         }
         /// <summary>
         /// Exports a process with its permissions and exclusion schedules. It returns true whether
@@ -705,8 +698,7 @@ namespace AutoMate.BPAServer.Migration.v10
         private bool ExportWorkflow(String WorkflowID, PackageConstruct1000 thePackage, UserConstructV10 CurrentUser, int GenerationLevel, ref List<String> NamesOfObjectsNotExported)
         {
             WorkFlowConstructV10 theWorkFlow = (WorkFlowConstructV10)m_DataManager.GetRecord(WorkflowID, ConstructType.WORKFLOW);
-            bool success = this.ExportWorkflow(theWorkFlow, thePackage, CurrentUser, GenerationLevel, ref NamesOfObjectsNotExported);
-            return success;
+            return this.ExportWorkflow(theWorkFlow, thePackage, CurrentUser, GenerationLevel, ref NamesOfObjectsNotExported);
         }
         /// <summary>
         /// Exports a workflow with its properties, default task properties, item properties,
