@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Collections;
 using System.Diagnostics;
-using system = System;
 using AutoMate.Utilities.Database;
 using AutoMate.Utilities;
 using System.IO.Compression;
@@ -385,9 +384,7 @@ namespace AutoMate.BPAServer.Migration.v10
             {
                 try
                 {
-                    var cipherPassword = TempUser1000.CipherPassword;
-                    var password = new Utilities.v10.CryptPassword().Decrypt(cipherPassword, "Enums.AgentConstruct");
-                    TempUser1000.Password = password;
+                    TempUser1000.Password = new Utilities.v10.CryptPassword().Decrypt(TempUser1000.CipherPassword, "Enums.AgentConstruct");
                 }
                 catch (InvalidOperationException)
                 {
