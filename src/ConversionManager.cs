@@ -913,9 +913,6 @@ namespace AutoMate.BPAServer.Migration.v10
             // old endpoint IDs.
             foreach (Constructs.v9.WorkFlowLinkConstruct TempWorkflowLink900 in Workflow900.Links)
             {
-                // The old link ID is captured here but not used afterwards; only trigger and item
-                // IDs go into the map.
-                string OldID = TempWorkflowLink900.ID;
                 TempWorkflowLink900.NewID();
 
                 // Both endpoints must be present before either one is remapped. An endpoint that

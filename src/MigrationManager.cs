@@ -1407,7 +1407,6 @@ namespace AutoMate.BPAServer.Migration.v10
 
                 int CurrentCount = 0;
                 int MaxCount = TaskList.Count;
-                string CurrentTick= DateTime.Now.Ticks.ToString();
 
                 // Every task's script goes into this directory as "<ID>.aml", so task IDs must be
                 // usable as file names. The helper's input and output list files go here as well.
