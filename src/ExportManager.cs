@@ -636,7 +636,7 @@ namespace AutoMate.BPAServer.Migration.v10
                 if (canAdd) thePackage.Processes.Add(Process);
             }
 
-            Task GetItemPermitionsTask = null;
+            Task GetItemPermissionsTask = null;
             Task getExclusionSchedulesTask = null;
             if (canAdd)
             {
@@ -651,7 +651,7 @@ namespace AutoMate.BPAServer.Migration.v10
 
                 // Merges the process's permission records into the package, skipping IDs already
                 // present.
-                GetItemPermitionsTask = Task.Factory.StartNew(() =>
+                GetItemPermissionsTask = Task.Factory.StartNew(() =>
                     {
                         List<ItemPermissionsV10> theItemPermissions = m_DataManager.GetAllItemPermissionsForItem(Process.ID);
                         if (theItemPermissions != null)
@@ -687,7 +687,7 @@ namespace AutoMate.BPAServer.Migration.v10
             }
 
             // Both tasks are created only when canAdd is true.
-            if(canAdd)Task.WaitAll(new Task[] { GetItemPermitionsTask, getExclusionSchedulesTask });
+            if(canAdd)Task.WaitAll(new Task[] { GetItemPermissionsTask, getExclusionSchedulesTask });
 
             return true;
         }
